@@ -1,0 +1,97 @@
+using UnityEngine;
+
+public class ScarescrowDiePiece1_0 : MonoBehaviour
+{
+    Transform trans;
+    tk2dSprite sprite;
+
+    float timer;
+    float rotateSpeed;
+
+    Vector3 vecMove = Vector3.up;
+    float dirX = 1f;
+
+    float curVelX = 0.1f;
+    float curVelY = 0.1f;
+    float accelerationX = (-4.0f);
+    float accelerationY = (-9.0f);
+    float MinVelocityX = 0.3f;
+    float MaxFallVelocityY = (-3.0f);
+
+    Color colorTemp = Color.white;
+
+    void Awake()
+    {
+        trans = transform;
+        sprite = GetComponent<tk2dSprite>();
+    }
+
+    public void OnSpawned()
+    {
+        timer = 0;
+
+        colorTemp.r = 1.0f;
+        colorTemp.g = 0.2f;
+        colorTemp.b = 0.2f;
+        colorTemp.a = 1f;
+        sprite.color = colorTemp;
+
+        dirX = ((Random.value < 0.5f) ? 1.0f : (-1.0f));
+        curVelX = Random.Range(0.4f, 0.8f);
+        curVelY = Random.Range(3f, 4.5f);
+
+        rotateSpeed = Random.Range(450f, 620f);
+        if (Random.value < 0.5f)
+        {
+            rotateSpeed *= -1.0f;
+        }
+    }
+
+    void DespawnThis()
+    {
+        if (gameObject.active)
+        {
+            trans.parent = null;
+            PoolManager.Pools["DiePiece"].Despawn(trans);
+        }
+    }
+
+    void Update()
+    {
+        if ((trans.position.x < -ConstVariable.halfWidth - 0.3f) || (trans.position.y < -1.0f))
+        {
+            DespawnThis();
+            return;
+        }
+
+        timer += Time.deltaTime;
+        if (timer > 1.0f || sprite.color.a < 0.0f)
+        {
+            DespawnThis();
+            return;
+        }
+
+        if (timer > 0.08f)
+        {
+            curVelY += Time.deltaTime * accelerationY;
+        }
+        if (curVelY < MaxFallVelocityY)
+        {
+            curVelY = MaxFallVelocityY;
+        }
+
+        vecMove.Set(curVelX * dirX, curVelY, 0f);
+
+        trans.Translate(Time.deltaTime * vecMove);
+        trans.Rotate(Vector3.forward, Time.deltaTime * rotateSpeed);
+
+        colorTemp = sprite.color;
+        colorTemp.g += Time.deltaTime * 3;
+        colorTemp.b += Time.deltaTime * 3;
+        if (timer > 0.3f)
+        {
+            colorTemp.a -= Time.deltaTime * 1;
+        }
+        sprite.color = colorTemp;
+    }
+}
