@@ -6,7 +6,7 @@ public class BGObjectFront : MonoBehaviour
 	private tk2dSprite sprite;
 
 	private float OffsetX = -0.3f;
-	private Vector3 vecSpeed = new Vector3(6, 0, 0);
+	private Vector3 vecSpeed = new Vector3(-6, 0, 0);
 
 	void Awake()
 	{

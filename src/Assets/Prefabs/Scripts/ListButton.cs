@@ -10,7 +10,7 @@ public class ListButton : MonoBehaviour {
 	}
 
 	private Transform		trans;
-	public tk2dToggleButtonMenu toggleScript;
+	public MenuRollpaper toggleScript;
 	
 	ListButtonState	buttonState;
 	private	Vector3			tempVector;

@@ -102,6 +102,10 @@ public class Building : MonoBehaviour {
 		vecMoveLeft.Set(-Time.fixedDeltaTime, 0f, 0f);
 	}
 	
+	private void FixedUpdate(){
+		trans.Translate(vecMoveLeft * ConstVariable.CV.RunningSpeed);
+	}
+	
 	/// <summary>
 	/// Init this building 
 	/// </summary>

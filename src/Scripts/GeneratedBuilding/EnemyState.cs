@@ -1,0 +1,10 @@
+public enum EnemyState
+{
+	Idle,
+	Spawned,
+	Move,
+	Jump,
+	Fall,
+	In,
+	Die
+}

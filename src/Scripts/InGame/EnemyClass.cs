@@ -1,0 +1,5 @@
+public enum EnemyClass
+{
+	Warrior,
+	Mage
+}
