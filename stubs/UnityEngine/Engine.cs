@@ -30,6 +30,12 @@ namespace UnityEngine
 		/// <summary>Starts a new game: no objects, time zero, the PlayerPrefs kept in the given file.</summary>
 		public static void Reset(string playerPrefsFile, int seed)
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components)
+					c.destroyed = true;
+			}
 			objects = new List<GameObject>();
 			behaviours = new List<MonoBehaviour>();
 			colliders = new List<Collider>();

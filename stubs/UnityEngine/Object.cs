@@ -295,6 +295,22 @@ namespace UnityEngine
 					Engine.Call((MonoBehaviour)c, methodName);
 		}
 
+		/// <summary>The object of that name, an active one first.</summary>
+		public static GameObject Find(string name)
+		{
+			GameObject found = null;
+			foreach (GameObject go in Engine.objects)
+			{
+				if (go.destroyed || go.name != name)
+					continue;
+				if (go.activeInHierarchy)
+					return go;
+				if (found == null)
+					found = go;
+			}
+			return found;
+		}
+
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject go in Engine.objects)
