@@ -28,6 +28,11 @@ public static class Scenes
 		enemy = LayerMask.NameToLayer("Enemy");
 		enemyAttack = LayerMask.NameToLayer("EnemyAttack");
 		playerAttack = LayerMask.NameToLayer("PlayerAttack");
+		foreach (string prefix in new[] { "Number_", "NumberYellow_", "GameoverNumber_", "LandMiddle_", "Cloud", "BgFront" })
+			for (int i = 0; i < 10; i++)
+				Def(prefix + i);
+		foreach (string spriteName in new[] { "LandLeft_0", "LandRight_0", "BloodgaugeBack", "BloodgaugeBack1" })
+			Def(spriteName);
 		BuildPrefabs();
 
 		// managers: InputManager first, so that its Update runs before the player's
@@ -250,8 +255,8 @@ public static class Scenes
 		fronts.IsBgFront = true;
 		fronts.Prefab_BgObject = new Transform[] { front };
 		fronts.transBasis = Obj("FrontBasis", null, 2.5f, 0f, 0f).transform;
-		fronts.minGap = new float[] { 6f };
-		fronts.maxGap = new float[] { 12f };
+		fronts.minGap = new float[] { 1f };
+		fronts.maxGap = new float[] { 2.5f };
 		fronts.minY = new float[] { 0f };
 		fronts.maxY = new float[] { 0.1f };
 
@@ -281,7 +286,7 @@ public static class Scenes
 	{
 		GameObject go = Obj("SoundManager", null, 0f, 0f);
 		SoundManager sm = Add<SoundManager>(go);
-		Func<string, AudioSource> source = name => { AudioSource s = Add<AudioSource>(Obj(name, go.transform, 0f, 0f)); s.clip = new AudioClip(name, 0.5f); return s; };
+		Func<string, AudioSource> source = name => { AudioSource s = Add<AudioSource>(Obj(name + "Sound", go.transform, 0f, 0f)); s.clip = new AudioClip(name, 0.5f); return s; };
 		sm.Slash = source("Slash");
 		sm.BGM = source("BGM");
 		sm.Jump = source("Jump");

@@ -111,7 +111,7 @@ namespace UnityEngine
 				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
 						continue;
 					f.SetValue(to, MapValue(f.GetValue(from), map));
 				}
