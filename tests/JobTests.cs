@@ -265,6 +265,8 @@ public class JobTests
 			Assert.Equal(SystemState.Play, CV.systemState);
 			Assert.Equal(0f, CV.fscore, 1);
 			Assert.Equal(-10000f, CV.scriptGameOver.transform.localPosition.x);
+			Assert.Equal(3, Live<Pot>().Length);
+			Assert.Empty(Live<EnemyScarecrow>());
 			g.Until(() => CV.systemState == SystemState.PlayEnd, 15f);
 			g.Host.Wait(3f);
 			g.Host.Press("home");
