@@ -205,28 +205,39 @@ public static class Scenes
 			Sprite(Obj("Home", over.transform, -10000f, 0.3f), "IconHome").transform, Sprite(Obj("Facebook", over.transform, -10000f, 0.1f), "IconFacebook").transform,
 			Sprite(Obj("Twitter", over.transform, -10000f, -0.1f), "IconTwitter").transform, Sprite(Obj("Leaderboard", over.transform, -10000f, -0.3f), "IconLeaderboard").transform };
 
-		GameObject rating = Obj("RatingPopup", popups, -10000f, 0f);
+		tk2dAnimatedSprite anim;
+		tk2dSprite text;
+		GameObject rating = Popup("Rating", popups, out anim, out text);
 		PopUpRating rate = cv.scriptRating = Add<PopUpRating>(rating);
-		rate.anim = Anim(rating, Clips("Rating", "Opened", "Open!", "Close!"));
-		rate.sprite = Sprite(Obj("RatingText", rating.transform, 0f, 0f, -0.005f), "RatingText");
+		rate.anim = anim;
+		rate.sprite = text;
 		rate.transNoButton = Button("RatingNo", rating.transform, -10000f, 0f, rating, "ClosePopUp");
 		rate.transYesButton = Button("RatingYes", rating.transform, -10000f, 0f, rating, "ClosePopUpAndRate");
 
-		GameObject quit = Obj("QuitPopup", popups, -10000f, 0f);
+		GameObject quit = Popup("Quit", popups, out anim, out text);
 		PopUpQuit quitPopup = cv.scriptQuit = Add<PopUpQuit>(quit);
-		quitPopup.anim = Anim(quit, Clips("Quit", "Opened", "Open!", "Close!"));
-		quitPopup.sprite = Sprite(Obj("QuitText", quit.transform, 0f, 0f, -0.005f), "QuitText");
+		quitPopup.anim = anim;
+		quitPopup.sprite = text;
 		quitPopup.transNoButton = Button("QuitNo", quit.transform, -10000f, 0f, quit, "ClosePopUp");
 		quitPopup.transYesButton = Button("QuitYes", quit.transform, -10000f, 0f, quit, "ClosePopUpAndQuit");
 
-		GameObject credit = Obj("CreditPopup", popups, -10000f, 0f);
+		GameObject credit = Popup("Credit", popups, out anim, out text);
 		PopUpCredit creditPopup = cv.scriptCredit = Add<PopUpCredit>(credit);
-		creditPopup.anim = Anim(credit, Clips("Credit", "Opened", "Open!", "Close!"));
-		creditPopup.sprite = Sprite(Obj("CreditText", credit.transform, 0f, 0f, -0.005f), "CreditText");
+		creditPopup.anim = anim;
+		creditPopup.sprite = text;
 		Box(credit, 0f, 0f, 2.8f, 1.8f, false);
 		StartButtonLastWolf close = Add<StartButtonLastWolf>(credit);
 		close.targetObject = credit;
 		close.messageName_Up = "ClosePopUp";
+	}
+
+	/// <summary>A popup, off screen until it opens: its open and close clips and its text.</summary>
+	static GameObject Popup(string name, Transform parent, out tk2dAnimatedSprite anim, out tk2dSprite text)
+	{
+		GameObject go = Obj(name + "Popup", parent, -10000f, 0f);
+		anim = Anim(go, Clips(name, "Opened", "Open!", "Close!"));
+		text = Sprite(Obj(name + "Text", go.transform, 0f, 0f, -0.005f), name + "Text");
+		return go;
 	}
 
 	static void BuildScenery(ConstVariable cv)

@@ -240,7 +240,7 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup { get; internal set; }
 		internal static float fixedTime;
@@ -290,10 +290,7 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; }
 	}
 
-	public class AsyncOperation
-	{
-		public bool isDone { get { return !Application.isLoadingLevel; } }
-	}
+	public class AsyncOperation { }
 
 	public static class Application
 	{

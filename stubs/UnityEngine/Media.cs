@@ -54,11 +54,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material ownMaterial;
 
-		public Material material
-		{
-			get { return ownMaterial ?? (ownMaterial = new Material()); }
-			set { ownMaterial = value; }
-		}
+		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } }
 
 		public Material[] sharedMaterials { get { return new Material[] { material }; } }
 	}

@@ -67,7 +67,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A clone as Unity makes it: public and serialized fields copied, references into the original's hierarchy pointed at the clone's parts.</summary>
+		/// <summary>A clone as Unity makes it: public fields (and the stand-ins' own state) copied, references into the original's hierarchy pointed at the clone's parts.</summary>
 		public static Object Instantiate(Object original)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
@@ -111,7 +111,7 @@ namespace UnityEngine
 				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(engineType || f.IsPublic))
 						continue;
 					f.SetValue(to, MapValue(f.GetValue(from), map));
 				}
@@ -332,11 +332,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
 		public T GetComponent<T>() where T : Component
 		{
 			return gameObject.GetComponent<T>();
@@ -409,13 +404,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
 
 		/// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
 		public Transform parent
@@ -501,12 +489,9 @@ namespace UnityEngine
 				localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
+		public void Rotate(Vector3 eulerAngles)
 		{
-			if (relativeTo == Space.World)
-				rotation = Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z) * rotation;
-			else
-				localRotation = localRotation * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
+			localRotation = localRotation * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
 		}
 	}
 
@@ -544,7 +529,4 @@ namespace UnityEngine
 	public sealed class HideInInspector : Attribute { }
 
 	public sealed class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 }
