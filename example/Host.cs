@@ -45,10 +45,10 @@ public class Host
 	public void Click(string name)
 	{
 		GameObject go = GameObject.Find(name);
-		if (go == null)
-			throw new ArgumentException("no object " + name);
-		Collider col = go.GetComponent<Collider>();
-		Vector3 p = Camera.main.WorldToScreenPoint(col != null ? col.transform.TransformPoint(((BoxCollider)col).center) : go.transform.position);
+		if (go == null || Camera.main == null)
+			throw new ArgumentException("no object " + name + " on screen");
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		Vector3 p = Camera.main.WorldToScreenPoint(box != null ? go.transform.TransformPoint(box.center) : go.transform.position);
 		Click(p.x, p.y);
 	}
 
@@ -61,7 +61,7 @@ public class Host
 	{
 		for (int i = 0; i < pressMessages.GetLength(0); i++)
 		{
-			if (pressMessages[i, 0] != name)
+			if (pressMessages[i, 0] != name || ConstVariable.CV == null)
 				continue;
 			ConstVariable.CV.SendMessage("GameOverScreenButtonDown");
 			ConstVariable.CV.SendMessage(pressMessages[i, 1]);
