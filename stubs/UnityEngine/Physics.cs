@@ -18,26 +18,25 @@ namespace UnityEngine
 		internal virtual bool Enter(Ray ray, out float distance)
 		{
 			Bounds b = WorldBounds;
-			Vector3 min = b.min, max = b.max;
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
-			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-			float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
 			distance = 0f;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Math.Abs(d[i]) < 1e-9f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-						return false;
-					continue;
-				}
-				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-				near = Math.Max(near, Math.Min(t1, t2));
-				far = Math.Min(far, Math.Max(t1, t2));
-			}
-			if (near > far || near < 0f)
+			if (!Slab(ray.origin.x, ray.direction.x, b.min.x, b.max.x, ref near, ref far)
+				|| !Slab(ray.origin.y, ray.direction.y, b.min.y, b.max.y, ref near, ref far)
+				|| !Slab(ray.origin.z, ray.direction.z, b.min.z, b.max.z, ref near, ref far)
+				|| near > far || near < 0f)
 				return false;
 			distance = near;
+			return true;
+		}
+
+		/// <summary>Narrows the ray's span inside the box to one axis' slab; false when the ray runs beside it.</summary>
+		static bool Slab(float origin, float direction, float lo, float hi, ref float near, ref float far)
+		{
+			if (Math.Abs(direction) < 1e-9f)
+				return origin >= lo && origin <= hi;
+			float t1 = (lo - origin) / direction, t2 = (hi - origin) / direction;
+			near = Math.Max(near, Math.Min(t1, t2));
+			far = Math.Min(far, Math.Max(t1, t2));
 			return true;
 		}
 
@@ -123,7 +122,7 @@ namespace UnityEngine
 			Ray ray = new Ray(origin, direction);
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (Collider c in Engine.colliders.ToArray())
+			foreach (Collider c in Engine.colliders)
 			{
 				if (((1 << c.gameObject.layer) & layerMask) == 0)
 					continue;
