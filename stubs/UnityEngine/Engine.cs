@@ -115,20 +115,22 @@ namespace UnityEngine
 
 		public static void ApplicationPause(bool pause)
 		{
-			foreach (MonoBehaviour mb in Live())
-				Call(mb, "OnApplicationPause", pause);
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (IsLive(mb))
+					Call(mb, "OnApplicationPause", pause);
 		}
 
-		static List<MonoBehaviour> Live()
+		/// <summary>Awake, enabled, and on an active object: checked at each call, since a script may turn another off mid-frame.</summary>
+		static bool IsLive(MonoBehaviour mb)
 		{
-			return behaviours.FindAll(mb => !mb.destroyed && mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy);
+			return !mb.destroyed && mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy;
 		}
 
 		static void RunStarts()
 		{
-			foreach (MonoBehaviour mb in Live())
+			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{
-				if (mb.started || mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy)
+				if (mb.started || !IsLive(mb))
 					continue;
 				mb.started = true;
 				Call(mb, "Start");
@@ -137,9 +139,9 @@ namespace UnityEngine
 
 		static void CallAll(string methodName)
 		{
-			foreach (MonoBehaviour mb in Live())
+			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{
-				if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+				if (mb.started && IsLive(mb))
 					Call(mb, methodName);
 			}
 		}
