@@ -24,6 +24,12 @@ public class Game : IDisposable
 	public static ConstVariable CV { get { return ConstVariable.CV; } }
 	public static RunnerPlayer Player { get { return RunnerPlayer.RP; } }
 
+	/// <summary>The scripts of that type on active objects.</summary>
+	public static T[] Live<T>() where T : Component
+	{
+		return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
+	}
+
 	/// <summary>What the game printed: URLs, the leaderboard, Facebook, exceptions.</summary>
 	public string Printed { get { return printed.ToString(); } }
 
@@ -122,7 +128,7 @@ public class Game : IDisposable
 	static bool SomethingInReach(float px)
 	{
 		bool enemyNear = false, potInReach = false;
-		foreach (Collider c in (Collider[])UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
+		foreach (Collider c in Live<Collider>())
 		{
 			Vector3 d = c.transform.position - Player.trans.position;
 			if (!c.enabled || d.x < -0.05f)

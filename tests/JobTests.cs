@@ -4,17 +4,10 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class JobTests
 {
-	static ConstVariable CV { get { return ConstVariable.CV; } }
-	static RunnerPlayer Player { get { return RunnerPlayer.RP; } }
-
-	static T[] Live<T>() where T : Component
-	{
-		return ((T[])UnityEngine.Object.FindObjectsOfType(typeof(T)));
-	}
-
 	static string ClipName(tk2dAnimatedSprite anim)
 	{
 		return anim.anim.clips[anim.clipId].name;

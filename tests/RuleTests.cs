@@ -5,12 +5,10 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class RuleTests
 {
-	static ConstVariable CV { get { return ConstVariable.CV; } }
-	static RunnerPlayer Player { get { return RunnerPlayer.RP; } }
-
 	/// <summary>A shuriken from the game's pool, its warning placed on the player.</summary>
 	static Shuriken ShurikenOnPlayer()
 	{
@@ -224,7 +222,7 @@ public class RuleTests
 		{
 			g.StartRun();
 			Pot pot = null;
-			g.Until(() => (pot = UnityEngine.Object.FindObjectsOfType(typeof(Pot)).Cast<Pot>().FirstOrDefault(p => p.transform.position.x - Player.trans.position.x is > 0.7f and < 0.8f)) != null, 3f);
+			g.Until(() => (pot = Live<Pot>().FirstOrDefault(p => p.transform.position.x - Player.trans.position.x is > 0.7f and < 0.8f)) != null, 3f);
 			g.TapRight();
 			g.Until(() => pot.transform.position.x < Player.trans.position.x, 1f);
 			Assert.True(pot.collider.enabled);
