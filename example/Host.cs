@@ -6,8 +6,9 @@ using UnityEngine;
 
 public class Host
 {
-	/// <summary>The buttons that act outside the main menu, where the original used its UI kit's buttons: each sends its message to ConstVariable.</summary>
-	static readonly string[,] pressMessages = { { "pause", "SetPause" }, { "home", "HomeButtonUp" }, { "facebook", "FacebookButtonUp" }, { "twitter", "TwitterButtonUp" }, { "leaderboard", "LeaderboardButtonUp" } };
+	/// <summary>The buttons that act outside the main menu, where the original used its UI kit's buttons: each, while its object is on screen, sends its message to ConstVariable.</summary>
+	static readonly string[,] pressMessages = { { "pause", "PauseIcon", "SetPause" }, { "home", "Home", "HomeButtonUp" }, { "facebook", "Facebook", "FacebookButtonUp" },
+		{ "twitter", "Twitter", "TwitterButtonUp" }, { "leaderboard", "Leaderboard", "LeaderboardButtonUp" } };
 	static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
 	Vector3 mouse;
@@ -34,6 +35,8 @@ public class Host
 
 	public void Hold(float x, float y, float seconds)
 	{
+		if (!OnScreen(x, y))
+			throw new ArgumentException(string.Format(inv, "{0} {1} is off the screen", x, y));
 		mouse = new Vector3(x, y, 0f);
 		int frames = Math.Max(1, (int)Math.Round(seconds * 60f));
 		for (int i = 0; i < frames; i++)
@@ -44,12 +47,23 @@ public class Host
 	/// <summary>A tap on the named object's place on the screen.</summary>
 	public void Click(string name)
 	{
+		Vector3 p = ScreenPoint(name);
+		Click(p.x, p.y);
+	}
+
+	static bool OnScreen(float x, float y)
+	{
+		return x >= 0f && x <= Screen.width && y >= 0f && y <= Screen.height;
+	}
+
+	/// <summary>The named object's place on the screen (its collider's centre if it has one).</summary>
+	static Vector3 ScreenPoint(string name)
+	{
 		GameObject go = GameObject.Find(name);
 		if (go == null || Camera.main == null)
 			throw new ArgumentException("no object " + name + " on screen");
 		BoxCollider box = go.GetComponent<BoxCollider>();
-		Vector3 p = Camera.main.WorldToScreenPoint(box != null ? go.transform.TransformPoint(box.center) : go.transform.position);
-		Click(p.x, p.y);
+		return Camera.main.WorldToScreenPoint(box != null ? go.transform.TransformPoint(box.center) : go.transform.position);
 	}
 
 	public void Escape()
@@ -63,8 +77,11 @@ public class Host
 		{
 			if (pressMessages[i, 0] != name || ConstVariable.CV == null)
 				continue;
+			Vector3 p = ScreenPoint(pressMessages[i, 1]);
+			if (!GameObject.Find(pressMessages[i, 1]).active || !OnScreen(p.x, p.y))
+				throw new ArgumentException("the " + name + " button is not on screen");
 			ConstVariable.CV.SendMessage("GameOverScreenButtonDown");
-			ConstVariable.CV.SendMessage(pressMessages[i, 1]);
+			ConstVariable.CV.SendMessage(pressMessages[i, 2]);
 			Engine.Step(mouse, false, false);
 			return;
 		}
@@ -87,9 +104,13 @@ public class Host
 					Click(w[1]);
 				break;
 			case "hold": Hold(float.Parse(w[1], inv), float.Parse(w[2], inv), float.Parse(w[3], inv)); break;
-			case "key": Escape(); break;
+			case "key":
+				if (w[1] != "escape")
+					throw new ArgumentException("no key " + w[1]);
+				Escape();
+				break;
 			case "press": Press(w[1]); break;
-			case "show": return Show(w[1]);
+			case "show": return Show(string.Join(" ", w, 1, w.Length - 1));
 			case "state": break;
 			default: return "unknown command: " + w[0] + "\n";
 			}
@@ -101,7 +122,7 @@ public class Host
 		return "";
 	}
 
-	/// <summary>The named object and its children: active, position, sprite, alpha, audio playing.</summary>
+	/// <summary>The named object and its children: active, position, sprite, alpha, audio playing and volume.</summary>
 	public string Show(string name)
 	{
 		GameObject go = GameObject.Find(name);
@@ -120,21 +141,21 @@ public class Host
 			sb.Append(" sprite=").Append(sprite.collection.spriteDefinitions[sprite.spriteId].name).Append(" alpha=").Append(sprite.color.a.ToString("0.##", inv));
 		AudioSource audio = t.GetComponent<AudioSource>();
 		if (audio != null)
-			sb.Append(" playing=").Append(audio.isPlaying);
+			sb.Append(" playing=").Append(audio.isPlaying).Append(" volume=").Append(audio.volume.ToString("0.##", inv));
 		sb.Append('\n');
 		foreach (Transform child in t.GetComponentsInChildren<Transform>(true))
 			if (child.parent == t)
 				ShowTree(child, indent + "  ", sb);
 	}
 
-	/// <summary>Game time, systemState, score, high score, combo and max combo, running speed, the player's state and height, blood, bloody mode.</summary>
+	/// <summary>Game time, systemState, score, high score, combo and max combo, running speed, the player's state and height, blood, bloody mode, the listener's volume.</summary>
 	public string Status()
 	{
 		ConstVariable cv = ConstVariable.CV;
 		RunnerPlayer rp = RunnerPlayer.RP;
 		if (cv == null || rp == null)
 			return string.Format(inv, "time={0:0.00} loading", Time.time);
-		return string.Format(inv, "time={0:0.00} state={1} score={2} high={3} combo={4} maxCombo={5} speed={6:0.00} player={7} y={8:0.00} blood={9:0} bloody={10}",
-			Time.time, cv.systemState, (int)cv.fscore, cv.highScore, cv.comboNum, cv.maxCombo, cv.RunningSpeed, rp.playerState, rp.trans.position.y, rp.curBlood, rp.isBloodyMode);
+		return string.Format(inv, "time={0:0.00} state={1} score={2} high={3} combo={4} maxCombo={5} speed={6:0.00} player={7} y={8:0.00} blood={9:0} bloody={10} volume={11:0.##}",
+			Time.time, cv.systemState, (int)cv.fscore, cv.highScore, cv.comboNum, cv.maxCombo, cv.RunningSpeed, rp.playerState, rp.trans.position.y, rp.curBlood, rp.isBloodyMode, AudioListener.volume);
 	}
 }
