@@ -1,4 +1,4 @@
-// The rules that the jobs rest on: scoring, records, the launch count, the roofs, the combo, pause, the slash and bloody mode.
+// The rules that the jobs rest on: scoring, records, the launch count, the roofs, the camera quake, the combo, pause, the slash and bloody mode.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -149,6 +149,24 @@ public class RuleTests
 			}
 			Assert.True(next.trans.position.y < y);
 			Assert.True(quaked);
+		}
+	}
+
+	[Fact]
+	public void Quake_EachQuakeEndsWhereTheCameraStood()
+	{
+		using (Game g = new Game())
+		{
+			g.ToMainMenu();
+			Transform camera = Camera.main.transform;
+			camera.GetComponent<FenceCamera>().enabled = false;
+			float y = camera.position.y;
+			for (int i = 0; i < 2; i++)
+			{
+				CameraQuake.CQ.SetQuakeOn(0.01f, 0.2f);
+				g.Host.Wait(0.3f);
+				Assert.Equal(y, camera.position.y, 4);
+			}
 		}
 	}
 

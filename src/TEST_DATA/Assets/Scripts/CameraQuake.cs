@@ -50,6 +50,7 @@ public class CameraQuake : MonoBehaviour {
 				
 				//pos as start y position
 				trans.Translate(-lastQuakeVector);
+				lastQuakeVector = Vector3.zero;
 				
 				isQuaking = false;
 			}
