@@ -19,8 +19,8 @@ public class MenuRollpaper : MonoBehaviour {
 		if(viewCamera == null)
 		{
 			Transform parent = this.transform;
-			while ((bool)parent && parent.camera == null) parent = parent.parent;
-			if ((bool)parent && parent.camera != null) 
+			while (parent && parent.camera == null) parent = parent.parent;
+			if (parent && parent.camera != null) 
 			{
 				viewCamera = parent.camera;
 			}
@@ -146,7 +146,7 @@ public class MenuRollpaper : MonoBehaviour {
 			}
 		}
 		
-		if(ConstVariable.CV.systemState	== default(SystemState))
+		if(ConstVariable.CV.systemState	== SystemState.Loading)
 			return;
 
 		if(StartProducing.SP.stateIndex != 0)

@@ -51,7 +51,7 @@ public class RunnerPlayer : MonoBehaviour
 
 	bool isBaseJump = false;
 
-	public enum PlayerState : int
+	public enum PlayerState
 	{
 		Run
 		, JumpUp
@@ -460,7 +460,7 @@ public class RunnerPlayer : MonoBehaviour
 		
 		if( InputManager.IM.attackHit)
 		{
-			if( (int)playerState == (int)PlayerState.Run)
+			if( playerState == PlayerState.Run)
 			{
 				PlayAnim("RunAttack");
 			}
@@ -561,7 +561,7 @@ public class RunnerPlayer : MonoBehaviour
 		if( stateStart <= 2)
 			AccelerationX = 0f;
 		
-		if( (int)playerState == (int)PlayerState.Run)
+		if( playerState == PlayerState.Run)
 		{
 			if( stateStart <= 2)
 			{
@@ -604,7 +604,7 @@ public class RunnerPlayer : MonoBehaviour
 			}
 		}
 
-		if( (int)playerState == (int)PlayerState.Run || jumpState == 1)
+		if( playerState == PlayerState.Run || jumpState == 1)
 		{
 			if( InputManager.IM.jumpHit || startJump)
 			{
@@ -737,7 +737,7 @@ public class RunnerPlayer : MonoBehaviour
 		
 		// jump 상태는 점프애니메이션 중에 뛰는 애니로 바로 바뀌는 문제 처리
 		// 점프 가산값 0 일 때 공중에 떨어지는 거 체크하여 FallDown 으로 강제이행되게...
-		if( (int)playerState == (int)PlayerState.Run)
+		if( playerState == PlayerState.Run)
 		{
 			// 공중에 떠있다...
 			if( trans.position.y - GroundedPosY > 0.2f)
@@ -756,7 +756,7 @@ public class RunnerPlayer : MonoBehaviour
 			groundedPos.Set( trans.position.x, GroundedPosY, trans.position.z);
 			trans.position = groundedPos;
 			
-			if( (int)playerState != (int)PlayerState.Run && playerState != PlayerState.Die)
+			if( playerState != PlayerState.Run && playerState != PlayerState.Die)
 			{
 				playerState = PlayerState.Run;
 				
@@ -883,7 +883,7 @@ public class RunnerPlayer : MonoBehaviour
 			changePosDir = 1f;
 			
 			animPlayer.anim = BmSpriteAnimation;
-			if( (int)playerState == (int)PlayerState.Run)
+			if( playerState == PlayerState.Run)
 			{
 				PlayAnim( "Run");
 			}
@@ -918,7 +918,7 @@ public class RunnerPlayer : MonoBehaviour
 		ConstVariable.CV.RunningSpeed = normalSpeed;
 		
 		animPlayer.anim = NormalSpriteAnimation;
-		if( (int)playerState == (int)PlayerState.Run)
+		if( playerState == PlayerState.Run)
 		{
 			PlayAnim( "Run");
 		}
@@ -1004,7 +1004,7 @@ public class RunnerPlayer : MonoBehaviour
 	{
 		isAttacking = false;
 		
-		if( (int)playerState == (int)PlayerState.Run)
+		if( playerState == PlayerState.Run)
 		{
 			PlayAnim("Run");
 		}

@@ -185,7 +185,7 @@ public class ConstVariable : MonoBehaviour {
 		screenWidth = Screen.width;
 		screenHeight = Screen.height;
 		
-		halfWidth = (float)Screen.width/(float)Screen.height;
+		halfWidth = (float)Screen.width/Screen.height;
 		
 		colorBlood = new Color(1f, 0.2f, 0.2f, 1f);
 		colorSoul = new Color(0.3569f, 0.9059f, 0.9882f, 1f);
@@ -656,7 +656,7 @@ public class ConstVariable : MonoBehaviour {
 			
 			dic.Add(
 				"name",    
-				   "I just got up to "+ (int)(fscore) + " points and "+maxCombo+
+				   "I just got up to "+ (int)fscore + " points and "+maxCombo+
 				   " hits in \"Blind Ninja : Sing\"!"
 			        );
 			

@@ -131,7 +131,7 @@ public class StartProducing : MonoBehaviour {
 			}
 		}
 
-		if(ConstVariable.CV.systemState != default(SystemState))
+		if(ConstVariable.CV.systemState != SystemState.Loading)
 		{
 			if(Input.GetMouseButtonDown(0))
 			{
