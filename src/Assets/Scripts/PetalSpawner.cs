@@ -30,8 +30,7 @@ public class PetalSpawner : MonoBehaviour {
 			for(int i=0;i<SpawningNum;i++){
 				randPos.Set(0f, Random.Range(0f,3.5f),0f);
 				
-				Transform _trans = PoolManager.Pools["Floatings"].Spawn(Prefab_Petal, trans.position + randPos, trans.rotation);
-				_trans.parent = trans;
+				PoolManager.Pools["Floatings"].Spawn(Prefab_Petal, trans.position + randPos, trans.rotation).parent = trans;
 			}
 
 		}

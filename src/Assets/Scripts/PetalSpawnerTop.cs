@@ -29,8 +29,7 @@ public class PetalSpawnerTop : MonoBehaviour {
 			for(int i=0;i<SpawningNum;i++){
 				randPos.Set(Random.Range(0f, ConstVariable.halfWidth * 2 + 1f), 0f,0f);
 				
-				Transform _trans = PoolManager.Pools["Floatings"].Spawn(Prefab_Petal, trans.position + randPos, trans.rotation);
-				_trans.parent = trans;
+				PoolManager.Pools["Floatings"].Spawn(Prefab_Petal, trans.position + randPos, trans.rotation).parent = trans;
 			}
 
 		}

@@ -10,7 +10,7 @@ public class SelfDespawnOnAnimComplete : MonoBehaviour {
 	void Awake(){
 		anim = GetComponent<tk2dAnimatedSprite>();
 		if(anim != null){
-		anim.animationCompleteDelegate = new tk2dAnimatedSprite.AnimationCompleteDelegate(SelfDespawn);
+		anim.animationCompleteDelegate = SelfDespawn;
 	}	}
 	
 	public void OnSpawned(){

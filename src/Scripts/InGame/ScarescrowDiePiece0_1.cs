@@ -12,10 +12,10 @@ public class ScarescrowDiePiece0_1 : MonoBehaviour
 
     float curVelX = 0.1f;
     float curVelY = 0.1f;
-    float accelerationX = (-6.0f);
-    float accelerationY = (-6.0f);
+    float accelerationX = -6.0f;
+    float accelerationY = -6.0f;
     float MinVelocityX = 0.2f;
-    float MaxFallVelocityY = (-3.0f);
+    float MaxFallVelocityY = -3.0f;
 
     Color colorTemp = Color.white;
 
@@ -46,7 +46,7 @@ public class ScarescrowDiePiece0_1 : MonoBehaviour
         {
             rotateSpeed *= 9;
         }
-        else if ((rotateSpeed < 0f) && (rotateSpeed > (-20f)))
+        else if ((rotateSpeed < 0f) && (rotateSpeed > -20f))
         {
             rotateSpeed *= 2;
         }

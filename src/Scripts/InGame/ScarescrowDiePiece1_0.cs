@@ -13,10 +13,10 @@ public class ScarescrowDiePiece1_0 : MonoBehaviour
 
     float curVelX = 0.1f;
     float curVelY = 0.1f;
-    float accelerationX = (-4.0f);
-    float accelerationY = (-9.0f);
+    float accelerationX = -4.0f;
+    float accelerationY = -9.0f;
     float MinVelocityX = 0.3f;
-    float MaxFallVelocityY = (-3.0f);
+    float MaxFallVelocityY = -3.0f;
 
     Color colorTemp = Color.white;
 
@@ -36,7 +36,7 @@ public class ScarescrowDiePiece1_0 : MonoBehaviour
         colorTemp.a = 1f;
         sprite.color = colorTemp;
 
-        dirX = ((Random.value < 0.5f) ? 1.0f : (-1.0f));
+        dirX = Random.value < 0.5f ? 1.0f : -1.0f;
         curVelX = Random.Range(0.4f, 0.8f);
         curVelY = Random.Range(3f, 4.5f);
 

@@ -12,10 +12,10 @@ public class ScarescrowDiePiece2_0 : MonoBehaviour
 
     float curVelX = 0.1f;
     float curVelY = 0.1f;
-    float accelerationX = (-6.0f);
-    float accelerationY = (-8.0f);
+    float accelerationX = -6.0f;
+    float accelerationY = -8.0f;
     float MinVelocityX = 0.2f;
-    float MaxFallVelocityY = (-3.0f);
+    float MaxFallVelocityY = -3.0f;
 
     Color colorTemp = Color.white;
 

@@ -27,9 +27,7 @@ public class SnowSpawner2 : MonoBehaviour {
             {
 				randPos.Set(Random.Range(-2.0f, 2.5f), 0, 0);
 				
-				Transform Temp	= PoolManager.Pools["Snows"].Spawn(Prefab_Snow, trans.position + randPos, trans.rotation);
-				
-				Temp.parent = trans;
+				PoolManager.Pools["Snows"].Spawn(Prefab_Snow, trans.position + randPos, trans.rotation).parent = trans;
 				
 				lastSpawnedTime = Time.time;
 			}
