@@ -6,7 +6,7 @@ public class AttackTriggerSphere : MonoBehaviour {
 
     SphereCollider col;
 
-    LayerMask layerMask;
+    LayerMask enemyLayer;
 
     Transform trans;
 
@@ -61,7 +61,7 @@ public class AttackTriggerSphere : MonoBehaviour {
 		trans = transform;
 		anim = GetComponent<tk2dAnimatedSprite>();
 		col = (SphereCollider)collider;
-		layerMask = LayerMask.NameToLayer("Enemy");
+		enemyLayer = LayerMask.NameToLayer("Enemy");
 		
 		scaleMax = scaleNormal;
 		tempVector.Set(scaleMax, scaleMax, scaleMax);
@@ -260,7 +260,7 @@ public class AttackTriggerSphere : MonoBehaviour {
 
 	void CheckTrigger( Collider other )
 	{
-		if(other.gameObject.layer == layerMask)
+		if(other.gameObject.layer == enemyLayer)
 		{
 			if(bloodyEffectIndex == 1)
 			{

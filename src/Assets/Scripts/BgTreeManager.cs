@@ -56,12 +56,12 @@ public class BgTreeManager : MonoBehaviour {
 		if(Time.time - lastSpawnedTime < term)return;
 		lastSpawnedTime = Time.time;
 		term = Random.Range(5, 6);
-		int _indexAnother = Random.Range(0, Prefab_BgObject.Length);
-		if(_indexAnother == lastSpawnedIndex){
-			_indexAnother = (_indexAnother+1)%Prefab_BgObject.Length;
-		}lastSpawnedIndex = _indexAnother;		
+		int spawnIndex = Random.Range(0, Prefab_BgObject.Length);
+		if(spawnIndex == lastSpawnedIndex){
+			spawnIndex = (spawnIndex+1)%Prefab_BgObject.Length;
+		}lastSpawnedIndex = spawnIndex;		
 
-		lastObjectTrans = PoolManager.Pools["BG"].Spawn(Prefab_BgObject[_indexAnother], trans.position, Quaternion.identity);
+		lastObjectTrans = PoolManager.Pools["BG"].Spawn(Prefab_BgObject[spawnIndex], trans.position, Quaternion.identity);
 		
 		
 		//scale setting.

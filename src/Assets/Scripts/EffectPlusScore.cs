@@ -82,17 +82,17 @@ public class EffectPlusScore : MonoBehaviour {
     }
     public void SetScore(int score)
     {
-        int score2 = score;
+        int tempScore = score;
         for(int i=0; i<numbers.Length; i++)
         {
-            if(score2 <= 0)
+            if(tempScore <= 0)
             {
                 numbers[i] = -1;
             }
             else
             {
-                numbers[i] = score2 % 10;
-                score2 /= 10;
+                numbers[i] = tempScore % 10;
+                tempScore /= 10;
             }
         }
         if(RunnerPlayer.RP.isBloodyMode)

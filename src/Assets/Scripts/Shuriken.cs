@@ -16,7 +16,7 @@ public class Shuriken : MonoBehaviour {
 
 	public AudioClip[] ClipsHitOut;
 	
-	private LayerMask layerMask;
+	private LayerMask playerAttackLayer;
 
 
 	private int stateIndex;
@@ -47,7 +47,7 @@ public class Shuriken : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-		layerMask = LayerMask.NameToLayer("PlayerAttack");
+		playerAttackLayer = LayerMask.NameToLayer("PlayerAttack");
 	}
 	public void OnSpawned()
 	{

@@ -151,7 +151,7 @@ public class EnemyMage : MonoBehaviour
 		animEnemy.color = Color.clear;
 	}
 	
-	public void AttackCompleteDelegate(tk2dAnimatedSprite sprte, int clipId)
+	public void AttackCompleteDelegate(tk2dAnimatedSprite sprite, int clipId)
 	{
 		animEnemy.Play("Mage_Idle");
 	}
