@@ -1,5 +1,6 @@
 // One test for each job of the game, through the start's scenes and frames.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -74,7 +75,8 @@ public class JobTests
 			float startSpeed = CV.RunningSpeed;
 			float maxCamera = 0f;
 			float x1 = CV.seq1Script.trans.position.x;
-			Assert.True(g.Play(20f, () => { maxCamera = Math.Max(maxCamera, Camera.main.transform.position.y); return Building.buildingIndex >= 6; }));
+			HashSet<string> steps = new HashSet<string>();
+			Assert.True(g.Play(20f, () => { steps.UnionWith(Live<SoundStep>().Select(s => s.audio.clip.name)); maxCamera = Math.Max(maxCamera, Camera.main.transform.position.y); return Building.buildingIndex >= 6; }));
 			Assert.Equal(SystemState.Play, CV.systemState);
 			Assert.True(CV.seq1Script.trans.position.x != x1);
 			Building back = CV.seq1Script.trans.position.x < CV.seq2Script.trans.position.x ? CV.seq1Script : CV.seq2Script;
@@ -82,6 +84,7 @@ public class JobTests
 			Assert.True(CV.RunningSpeed > startSpeed);
 			Assert.True(CV.fscore >= CV.displacement && CV.displacement > 50f);
 			Assert.True(maxCamera > 0.7f);
+			Assert.Equal(new[] { "SoundStep0", "SoundStep1" }, steps.OrderBy(n => n));
 		}
 	}
 
@@ -164,6 +167,9 @@ public class JobTests
 			float x = shuriken.transform.position.x;
 			g.Play(0.2f);
 			Assert.True(shuriken.transform.position.x < x);
+			shuriken.SetHit(Player.animAttackArea.transform);
+			g.Play(1f);
+			Assert.False(shuriken.gameObject.active);
 
 			Assert.True(g.Play(60f, () => Player.playerState == RunnerPlayer.PlayerState.Die, false));
 			Assert.Equal(SystemState.Play, CV.systemState);
@@ -211,6 +217,11 @@ public class JobTests
 			Assert.True(g.Play(12f, () => !Player.isBloodyMode));
 			Assert.False(GameObject.Find("BloodyTimerBar").active);
 			Assert.Equal("BloodgaugeBack", SpriteName(Player.spriteGaugeBack));
+			ScoreCounter.SC.SetScore((int)CV.fscore);
+			ScoreCounter.SC.SetFadeOut();
+			g.Play(1.2f);
+			Assert.Equal(SystemState.Play, CV.systemState);
+			Assert.False(ScoreCounter.SC.NumbersSprite[0].gameObject.active);
 		}
 	}
 
@@ -403,6 +414,10 @@ public class JobTests
 			g.Frame();
 			Assert.Equal(-6f / 60f, front.transform.position.x - frontX, 3);
 			Assert.Equal(-CV.RunningSpeed / 60f, tree.transform.position.x - treeX, 3);
+			List<float> spawns = new List<float>();
+			BgTree[] seen = Live<BgTree>();
+			g.Play(17f, () => { BgTree[] live = Live<BgTree>(); spawns.AddRange(live.Except(seen).Select(t => Time.time)); seen = live; return false; });
+			Assert.Contains(spawns.Zip(spawns.Skip(1), (a, b) => b - a), gap => gap > 5.1f);
 		}
 	}
 

@@ -174,7 +174,7 @@ public class RuleTests
 	public void Speed_TheRunStartsFasterWithAHigherHighScore()
 	{
 		float[] speeds = { 1.6f, 1.8f, 2f, 2.2f, 2.4f };
-		int[] highScores = { 0, 10000, 20000, 40000, 100001 };
+		int[] highScores = { 0, 10000, 20000, 40000, 100000 };
 		for (int i = 0; i < speeds.Length; i++)
 		{
 			string prefs = Path.GetTempFileName();

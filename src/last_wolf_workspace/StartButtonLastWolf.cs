@@ -84,6 +84,7 @@ public class StartButtonLastWolf : MonoBehaviour {
 		if (buttonPressed && targetObject && messageName_Up != string.Empty)
 		{
 			targetObject.SendMessage(messageName_Up);
+			PlaySound(buttonUpSound);
 		}
 		buttonDown = false;
 	}

@@ -19,7 +19,7 @@ public class BgTree : MonoBehaviour {
 	
 	void Update () {
 
-		trans.Translate(Vector3.left * Time.deltaTime * (ConstVariable.CV.RunningSpeed*relativeSpeed) , Space.World);
+		trans.Translate(Vector3.left * Time.deltaTime * (ConstVariable.CV.RunningSpeed*relativeSpeed + AbsSpeed) , Space.World);
 		
 		//res resetting
 		if(trans.position.x < OffsetX){

@@ -33,7 +33,7 @@ public class BgTreeManager : MonoBehaviour {
 
 		lastSpawnedTime = Time.time;
 		
-		term = Random.Range(5, 6);		
+		term = Random.Range(5f, 6f);		
 		Init();
 	}
 	
@@ -55,7 +55,7 @@ public class BgTreeManager : MonoBehaviour {
 		
 		if(Time.time - lastSpawnedTime < term)return;
 		lastSpawnedTime = Time.time;
-		term = Random.Range(5, 6);
+		term = Random.Range(5f, 6f);
 		int spawnIndex = Random.Range(0, Prefab_BgObject.Length);
 		if(spawnIndex == lastSpawnedIndex){
 			spawnIndex = (spawnIndex+1)%Prefab_BgObject.Length;

@@ -235,7 +235,7 @@ public class RunnerPlayer : MonoBehaviour
 		{
 			BaseVelocityX = 2.2f;
 		}
-		else if( ConstVariable.CV.highScore > 100000)
+		else if( ConstVariable.CV.highScore >= 100000)
 		{
 			BaseVelocityX = 2.4f;
 		}
@@ -1036,7 +1036,7 @@ public class RunnerPlayer : MonoBehaviour
 		if( timerStepSound > runAnimClip.frames.Length * 0.5f / runAnimClip.fps)
 		{
 			timerStepSound = 0f;
-			PoolManager.Pools["Sound"].Spawn( Prefab_SoundStep1, Vector3.zero, Quaternion.identity);
+			PoolManager.Pools["Sound"].Spawn( stepIndex == 0 ? Prefab_SoundStep0 : Prefab_SoundStep1, Vector3.zero, Quaternion.identity);
 			stepIndex = (stepIndex + 1) % 2;
 			
 			if( groundedTransform != null)

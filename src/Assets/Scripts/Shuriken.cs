@@ -108,13 +108,11 @@ public class Shuriken : MonoBehaviour {
 		}
 		else if(stateIndex == 4)
 		{
-			if(trans.position.x < -ConstVariable.halfWidth - 0.2f || trans.position.x > ConstVariable.halfWidth + 0.2f)
+			if(trans.position.x < -ConstVariable.halfWidth - 0.2f || trans.position.x > ConstVariable.halfWidth + 0.2f
+				|| trans.position.y < -0.5f || trans.position.y > 2.5f)
 			{
-				if(trans.position.y < -0.5f || trans.position.y > 2.5f)
-				{
-					PoolManager.Pools["Pool"].Despawn(trans);
-					return;
-				}
+				PoolManager.Pools["Pool"].Despawn(trans);
+				return;
 			}
 			trans.Translate(vecHit * Time.deltaTime, Space.World);
 			if(anim.color.g < 1f)

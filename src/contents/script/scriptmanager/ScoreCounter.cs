@@ -215,7 +215,7 @@ public class ScoreCounter : MonoBehaviour {
 	{
 		isExtentionEffectOn = true;
 
-		effectStateIndex = 4;
+		effectStateIndex = 3;
 	}
 
 	public void SetInvisible()
