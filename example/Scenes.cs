@@ -562,7 +562,7 @@ public static class Scenes
 		int id = sprites.GetSpriteIdByName(spriteName);
 		if (id >= 0)
 			return id;
-		Vector3 size = spriteName.Contains("Number_") ? new Vector3(0.075f, 0.1f, 0f) : spriteName.StartsWith("Land") ? new Vector3(0.5f, 0.5f, 0f)
+		Vector3 size = spriteName.Contains("Number") ? new Vector3(0.075f, 0.1f, 0f) : spriteName.StartsWith("Land") ? new Vector3(0.5f, 0.5f, 0f)
 			: spriteName.StartsWith("Cloud") || spriteName.StartsWith("BgFront") ? new Vector3(1f, 0.4f, 0f) : new Vector3(0.2f, 0.2f, 0f);
 		sprites.spriteDefinitions.Add(new tk2dSpriteDefinition(spriteName, size));
 		return sprites.spriteDefinitions.Count - 1;

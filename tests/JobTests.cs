@@ -190,6 +190,7 @@ public class JobTests
 			Assert.True(GameObject.Find("ComboLabel").active);
 			Assert.True(g.Play(10f, () => CV.comboNum >= 2));
 			Assert.Equal("NumberYellow_2", SpriteName(ComboDisplay.CD.NumbersSprite[0]));
+			Assert.Equal(GameObject.Find("Score").GetComponent<ScoreDisplayAlignRight>().NumbersSprite[0].GetBounds().size, ComboDisplay.CD.NumbersSprite[0].GetBounds().size);
 			Assert.Equal(CV.comboNum, CV.maxCombo);
 		}
 	}

@@ -81,6 +81,7 @@ public class SoundManager : MonoBehaviour
 	public void SetSoundOnOff()
 	{
 		isSoundOff = !isSoundOff;
+		AudioListener.volume = isSoundOff ? 0f : 1f;
 	}
 	
 	public void SetMusicOnOff()
@@ -119,7 +120,7 @@ public class SoundManager : MonoBehaviour
 	{
 		if (isMuted)
 		{
-			AudioListener.volume = 1f;
+			AudioListener.volume = isSoundOff ? 0f : 1f;
 		}
 		else
 		{
